@@ -10,7 +10,7 @@ using System.ComponentModel;
 using Aspose.Email.Storage.Pst;
 using Aspose.Email;
 using Aspose.Email.Storage.Mbox;
-using SautinSoft.UseOffice;
+using static SautinSoft.UseOffice;
 
 namespace NorreRen
 {

@@ -84,6 +84,66 @@ namespace NorreRen
         }
 
         /// <summary>
+        /// Mode 0: copies the ticked folders of every entry of srcMboxFiles into one output store,
+        /// the file in outputPathBox, each under a top folder named after its source file. With the
+        /// split box ticked, ReadFolderStructure calls CheckPstSize, which goes on in a next file
+        /// once the current one grows past the chosen size. Then it reports as its siblings do.
+        /// </summary>
+        private void MboxInfoCSV()
+        {
+            try
+            {
+                this.basePstPath = this.outputPathBox.Text.Trim();
+                this.currentPstPath = this.basePstPath;
+                this.currentStorage = PersonalStorage.Create(this.currentPstPath, FileFormatVersion.Unicode);
+                this.baseDisplayName = Path.GetFileNameWithoutExtension(this.basePstPath.Replace('\\', '/'));
+                this.currentStorage.Store.ChangeDisplayName(this.baseDisplayName);
+                this.splitIndex = 0;
+                this.sizeLimitReached = false;
+                int index = 0;
+                while (index < this.srcMboxFiles.Count)
+                {
+                    if (this.cancelRequested)
+                        break;
+                    this.sourcePstPath = this.srcMboxFiles[index];
+                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.sourcePstPath);
+                    this.outputFolder = this.currentStorage.RootFolder.AddSubFolder(Path.GetFileNameWithoutExtension(this.sourcePstPath.Replace('\\', '/')));
+                    ReadFolderStructure(0, fromFile.RootFolder, fromFile, this.outputFolder, "", this.sourcePstPath, "");
+                    fromFile.Dispose();
+                    ++index;
+                }
+                this.currentStorage.Dispose();
+                string str;
+                if (this.cancelRequested)
+                    str = StringTable.ResourceStrings.ReadString(780);
+                else
+                    str = StringTable.ResourceStrings.ReadString(819);
+                str += StringTable.ResourceStrings.ReadString(903) + this.outputPathBox.Text.Trim();
+                string strName = Path.GetDirectoryName(this.basePstPath.Replace('\\', '/'));
+                this.RestoreControls();
+                TopMostMessageBox.Show(str, this.strMessageBoxCaption);
+                if (this.blDemo)
+                {
+                    str = StringTable.ResourceStrings.ReadString(970);
+                    TopMostMessageBox.Show(str, this.strMessageBoxCaption);
+                }
+                if (Directory.Exists(strName))
+                    Process.Start(StringTable.ResourceStrings.ReadString(1188), strName);
+                try
+                {
+                    Process.Start(this.GetLogFilePath(strName));
+                }
+                catch
+                {
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
         /// Same flow as ExportMboxFoldersAndOpen, with 1 as the first argument to
         /// ReadFolderStructure.
         /// </summary>

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.IO;
 using System.Threading;
+using Aspose.Email.Storage.Pst;
 
 namespace NorreRen
 {
@@ -57,9 +58,61 @@ namespace NorreRen
             outputMode = "";
         }
 
+        /// <summary>
+        /// A click on a row's tick turns it over, and takes the row's tree path out of
+        /// ListSelectedPath or puts it back.
+        /// </summary>
         private void DataGridCellClicked(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0 || e.ColumnIndex != 0)
+                return;
+            DataGridViewRow row = folderGrid.Rows[e.RowIndex];
+            bool ticked = !(bool)row.Cells[0].Value;
+            row.Cells[0].Value = ticked;
+            if (ticked)
+                ListSelectedPath.Add((string)row.Cells[1].Value);
+            else
+                ListSelectedPath.Remove((string)row.Cells[1].Value);
+        }
 
+        private void AddStoreFiles(object sender, EventArgs e)
+        {
+            if (openFileDialog.ShowDialog() != DialogResult.OK)
+                return;
+            foreach (string fileName in openFileDialog.FileNames)
+            {
+                try
+                {
+                    AddStoreFile(fileName);
+                }
+                catch (System.Exception exception)
+                {
+                    MessageBox.Show(exception.Message, strMessageBoxCaption);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each folder of the store becomes a ticked row of the folder grid, showing the tree path
+        /// that ReadFolderStructure builds for it.
+        /// </summary>
+        private void AddStoreFile(string fileName)
+        {
+            PersonalStorage storage = PersonalStorage.FromFile(fileName);
+            srcMboxFiles.Add(fileName);
+            AddFolderRows(storage.RootFolder, fileName);
+            storage.Dispose();
+        }
+
+        private void AddFolderRows(FolderInfo folderInfo, string strTreePath)
+        {
+            string strFolderName = folderInfo.DisplayName;
+            if (strFolderName.Length == 0) strFolderName = "Invalid Folder";
+            strTreePath = strTreePath + '\\' + strFolderName + "[" + folderInfo.ContentCount + "]";
+            folderGrid.Rows.Add(true, strTreePath);
+            ListSelectedPath.Add(strTreePath);
+            foreach (FolderInfo subFolder in folderInfo.GetSubFolders())
+                AddFolderRows(subFolder, strTreePath);
         }
 
         /// <summary>

@@ -7,12 +7,110 @@ using System.Timers;
 using Microsoft.Win32;
 using Aspose.Email.Storage.Pst;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using Properties;
 
 namespace NorreRen
 {
 	public partial class frmMainControl : Form
 	{
+		private List<string> srcMboxFiles = new List<string>();
+		private List<string> ListSelectedPath = new List<string>();
+		private int exportMode;
+		private string outputMode = "";
+		private Thread worker;
+		private bool cancelRequested;
+		private string strMessageBoxCaption = "NorreRen";
+		// The trial switch: 25 items a folder, then the trial notice. Nothing here registers the
+		// program.
+		private bool blDemo = true;
+		private int secondarySelectedIndex;
+		private bool sizeLimitReached;
+		private int splitIndex;
+		private PersonalStorage currentStorage;
+		private string currentPstPath;
+		private string basePstPath;
+		private string baseDisplayName;
+		private string sourcePstPath;
+		private FolderInfo outputFolder;
+		private string currentFolderText = "";
+		private string parentFolderName;
+		private SautinSoft.UseOffice officeWord;
+		private int archiveStatus;
+
+		public frmMainControl()
+		{
+			InitializeComponent();
+			detailComboBox.SelectedIndex = 0;
+			modeComboBox.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// Called on the worker thread when a run ends: puts the window back as it was before Start.
+		/// </summary>
+		private void RestoreControls()
+		{
+			if (InvokeRequired)
+			{
+				Invoke(new CloseDelagate(RestoreControls));
+				return;
+			}
+			startStopButton.Text = "Start";
+			actionButton.Enabled = true;
+			modeComboBox.Enabled = true;
+			firstOptionCheckBox.Enabled = true;
+			enableDetailCheckBox.Enabled = true;
+			optionComboBox.Enabled = exportMode != 0 && exportMode != 5 && exportMode != 11;
+			cancelRequested = false;
+		}
+
+		/// <summary>
+		/// Shows the folder being read and how many of its items are done.
+		/// </summary>
+		private void funtionsetCurrentCount(int count)
+		{
+			if (InvokeRequired)
+			{
+				Invoke(new updateProgressBar(funtionsetCurrentCount), count);
+				return;
+			}
+			statusLabel.Text = currentFolderText + " : " + count;
+		}
+
+		/// <summary>
+		/// -1 when archiving begins, -2 once the archive is written.
+		/// </summary>
+		private void UpdateArchiveProgress(int status)
+		{
+			if (InvokeRequired)
+			{
+				Invoke(new updateProgressBar(UpdateArchiveProgress), status);
+				return;
+			}
+			statusLabel.Text = status == -1 ? "Archiving..." : "Archive written.";
+		}
+
+		/// <summary>
+		/// The file name, without extension, for a message: its trimmed subject with the characters
+		/// that file names can't hold replaced by '_', or the item number when the subject is empty.
+		/// </summary>
+		private string fileNameFromSubject(Aspose.Email.MailMessage message, int itemNumber)
+		{
+			string name = (message.Subject ?? string.Empty).Trim();
+			foreach (char c in ":*?><|\"\\/\t\n")
+				name = name.Replace(c, '_');
+			return name.Length > 0 ? name : itemNumber.ToString();
+		}
+
+		/// <summary>
+		/// The log file's path in that output folder. No log is written, and its caller ignores a
+		/// missing one.
+		/// </summary>
+		private string GetLogFilePath(string folder)
+		{
+			return folder + "\\" + "NorreRen.log";
+		}
+
 		public void CheckPstSize(ref FolderInfo folderInfo_Write, string strTreePath, string strCurrentFolder, FolderInfo folderInfo)
 		{
 			try
@@ -45,10 +143,10 @@ namespace NorreRen
 					// Drops the last four characters, so basePstPath must end in a four-character
 					// extension.
 					text = text.Remove(text.Length - 4, 4);
-					text = text + ResourceStrings.ReadString(774) + this.splitIndex.ToString() + ResourceStrings.ReadString(765);
+					text = text + StringTable.ResourceStrings.ReadString(774) + this.splitIndex.ToString() + StringTable.ResourceStrings.ReadString(765);
 					this.currentPstPath = text;
 					this.currentStorage = PersonalStorage.Create(text, FileFormatVersion.Unicode);
-					string displayName = this.baseDisplayName + ResourceStrings.ReadString(774) + this.splitIndex.ToString();
+					string displayName = this.baseDisplayName + StringTable.ResourceStrings.ReadString(774) + this.splitIndex.ToString();
 					this.currentStorage.Store.ChangeDisplayName(displayName);
 					string name = string.Empty;
 					// With no backslash in the source path, the top folder name stays empty.
@@ -96,15 +194,15 @@ namespace NorreRen
 								FolderInfo folderInfo4 = folderInfo_Write.GetSubFolder(text2);
 								if (folderInfo4 == null)
 								{
-									if (folderInfo.ContainerClass.IndexOf(ResourceStrings.ReadString(1213), 0) == 0)
+									if (folderInfo.ContainerClass.IndexOf(StringTable.ResourceStrings.ReadString(1213), 0) == 0)
 									{
-										FolderInfo folderInfo6 = folderInfo_Write.AddSubFolder(text2, ResourceStrings.ReadString(1213));
+										FolderInfo folderInfo6 = folderInfo_Write.AddSubFolder(text2, StringTable.ResourceStrings.ReadString(1213));
 										folderInfo_Write = folderInfo6;
 										break;
 									}
-									if (folderInfo.ContainerClass == ResourceStrings.ReadString(1236))
+									if (folderInfo.ContainerClass == StringTable.ResourceStrings.ReadString(1236))
 									{
-										FolderInfo folderInfo8 = folderInfo_Write.AddSubFolder(text2, ResourceStrings.ReadString(1236));
+										FolderInfo folderInfo8 = folderInfo_Write.AddSubFolder(text2, StringTable.ResourceStrings.ReadString(1236));
 										folderInfo_Write = folderInfo8;
 										break;
 									}
