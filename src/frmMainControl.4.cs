@@ -133,9 +133,9 @@ namespace NorreRen
                     const MessageBoxButtons buttons = MessageBoxButtons.YesNo;
                     DialogResult result = MessageBox.Show(message, strMessageBoxCaption, buttons, MessageBoxIcon.Question);
                     if (result == DialogResult.Yes)
-                        cancelRequested = true;
-                    else
                         cancelRequested = false;
+                    else
+                        cancelRequested = true;
 
                     // Resume on either answer, so the worker continues and can read
                     // cancelRequested.
