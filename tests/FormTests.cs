@@ -1,18 +1,15 @@
 using System;
-using System.Reflection;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using static NorreRen.Tests.Stores;
 
 namespace NorreRen.Tests
 {
     public class FormTests
     {
-        /// <summary>Reads one of the form's own fields, as the form's code does.</summary>
-        internal static T Get<T>(frmMainControl form, string name)
-        {
-            return (T)typeof(frmMainControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         [Fact]
         public void StartsWithModeZeroAndItsDesktopPath()
         {
@@ -24,6 +21,72 @@ namespace NorreRen.Tests
                 Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\Mbox Info - ", path);
                 Assert.EndsWith(".csv", path);
                 Assert.Equal("CSV", Get<string>(form, "outputMode"));
+            }
+        }
+
+        [Fact]
+        public void AddingStoresListsEveryFolderTickedWithItsTreePath()
+        {
+            string first = Sample("first.csv");
+            string second = Write("second.csv", new[] { "Contacts", "IPF.Contact", "" });
+            using (var form = new frmMainControl())
+            {
+                Call(form, "AddStoreFile", first);
+                Call(form, "AddStoreFile", second);
+                string root = first + "\\Invalid Folder[0]";
+                var expected = new List<string> { root, root + "\\Inbox[3]", root + "\\Inbox[3]\\Projects[1]", root + "\\Sent Items[1]",
+                    root + "\\Deleted Items[2]", root + "\\Calendar[1]", root + "\\Bulk[30]",
+                    second + "\\Invalid Folder[0]", second + "\\Invalid Folder[0]\\Contacts[0]" };
+                Assert.Equal(expected, Get<List<string>>(form, "ListSelectedPath"));
+                DataGridView grid = Get<DataGridView>(form, "folderGrid");
+                Assert.Equal(expected, grid.Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[1].Value));
+                Assert.All(grid.Rows.Cast<DataGridViewRow>(), row => Assert.True((bool)row.Cells[0].Value));
+                Assert.Equal(new List<string> { first, second }, Get<List<string>>(form, "srcMboxFiles"));
+            }
+        }
+
+        [Fact]
+        public void UntickedAndDeletedFoldersGetNoMessages()
+        {
+            string store = Sample();
+            using (var form = new frmMainControl())
+            {
+                Call(form, "AddStoreFile", store);
+                // Untick Inbox (row 1) and Sent Items (row 3), then tick Sent Items again, and untick Calendar (row 5).
+                foreach (int row in new[] { 1, 3, 3, 5 })
+                    Call(form, "DataGridCellClicked", null, new DataGridViewCellEventArgs(0, row));
+                Assert.False((bool)Get<DataGridView>(form, "folderGrid").Rows[1].Cells[0].Value);
+                string output = Path.Combine(Export(form, 2, 2, store), "Invalid Folder");
+                Assert.Empty(Directory.GetFiles(Path.Combine(output, "Inbox")));
+                Assert.Equal(new[] { "Project alpha.eml" }, Directory.GetFiles(Path.Combine(output, "Inbox", "Projects")).Select(Path.GetFileName));
+                Assert.Single(Directory.GetFiles(Path.Combine(output, "Sent Items")));
+                Assert.False(Directory.Exists(Path.Combine(output, "Calendar")));
+                Assert.Empty(Directory.GetFiles(Path.Combine(output, "Deleted Items")));
+            }
+        }
+
+        [Fact]
+        public void TrialTakesTwentyFiveItemsAFolder()
+        {
+            using (var form = new frmMainControl())
+            {
+                string store = Sample();
+                Call(form, "AddStoreFile", store);
+                string output = Export(form, 2, 2, store);
+                Assert.Equal(25, Directory.GetFiles(Path.Combine(output, "Invalid Folder", "Bulk")).Length);
+            }
+        }
+
+        [Fact]
+        public void CancelRequestedExportsNothing()
+        {
+            using (var form = new frmMainControl())
+            {
+                string store = Sample();
+                Call(form, "AddStoreFile", store);
+                Set(form, "cancelRequested", true);
+                string output = Export(form, 2, 2, store);
+                Assert.Empty(Directory.GetFiles(output, "*", SearchOption.AllDirectories));
             }
         }
     }
