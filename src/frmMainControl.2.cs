@@ -391,7 +391,7 @@ namespace NorreRen
                                         findFileName = fileNameFromSubject(msgMail, k2);
                                         fileName = folderPath + "\\" + findFileName + ".eml";
 
-                                        if (System.IO.File.Exists(fileName) == true)
+                                        if (System.IO.File.Exists(exportMode == 3 ? fileName + ".iso" : fileName) == true)
                                         {
                                             fileName = string.Empty;
                                             fileName = folderPath + "\\" + findFileName + "_"
@@ -800,7 +800,7 @@ namespace NorreRen
                                             if (System.IO.File.Exists(strMHTFile) == true)
                                                 System.IO.File.Delete(strMHTFile);
                                             else
-                                                strMHTFile = folderPath + "\\" + k2.ToString() + ".pdf";
+                                                strMHTFile = folderPath + "\\" + k2.ToString() + ".mht";
                                             Aspose.Email.Printing.MailPrinter printer = new Aspose.Email.Printing.MailPrinter();
                                             printer.FormattingFlags = Aspose.Email.Printing.MessageFormattingFlags.None;
                                             printer.Print(msgMail1, strMHTFile, (Aspose.Email.Printing.PrintFormat)0);

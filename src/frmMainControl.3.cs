@@ -332,10 +332,11 @@ namespace NorreRen
                 }
                 try
                 {
-                    // A result of 4 ends the export before any file is read. Only the resource
-                    // message is shown, with no summary, folder or log.
+                    // A result of 4 ends the export before any file is read: the window is put
+                    // back, and only the resource message is shown, with no summary, folder or log.
                     if (this.officeWord.InitWord() == 4)
                     {
+                        this.RestoreControls();
                         TopMostMessageBox.Show(StringTable.ResourceStrings.ReadString(1921), this.strMessageBoxCaption);
                         return;
                     }
@@ -419,6 +420,7 @@ namespace NorreRen
                 {
                     if (this.officeWord.InitWord() == 4)
                     {
+                        this.RestoreControls();
                         TopMostMessageBox.Show(StringTable.ResourceStrings.ReadString(1921), this.strMessageBoxCaption);
                         return;
                     }
