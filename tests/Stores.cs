@@ -6,6 +6,10 @@ using System.Text;
 using System.Windows.Forms;
 using Aspose.Email.Storage.Pst;
 using MimeKit;
+using Xunit;
+
+// The forms draw text through libgdiplus, which is not safe from several threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace NorreRen.Tests
 {
