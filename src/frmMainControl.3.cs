@@ -95,6 +95,9 @@ namespace NorreRen
             {
                 this.basePstPath = this.outputPathBox.Text.Trim();
                 this.currentPstPath = this.basePstPath;
+                // The default path is a file on the Desktop, which need not exist yet.
+                string strName = Path.GetDirectoryName(this.basePstPath.Replace('\\', '/'));
+                Directory.CreateDirectory(strName);
                 this.currentStorage = PersonalStorage.Create(this.currentPstPath, FileFormatVersion.Unicode);
                 this.baseDisplayName = Path.GetFileNameWithoutExtension(this.basePstPath.Replace('\\', '/'));
                 this.currentStorage.Store.ChangeDisplayName(this.baseDisplayName);
@@ -119,7 +122,6 @@ namespace NorreRen
                 else
                     str = StringTable.ResourceStrings.ReadString(819);
                 str += StringTable.ResourceStrings.ReadString(903) + this.outputPathBox.Text.Trim();
-                string strName = Path.GetDirectoryName(this.basePstPath.Replace('\\', '/'));
                 this.RestoreControls();
                 TopMostMessageBox.Show(str, this.strMessageBoxCaption);
                 if (this.blDemo)
