@@ -35,7 +35,6 @@ namespace Aspose.Email
         /// <summary>Setting it replaces the body with this HTML, the attachments kept.</summary>
         public string HtmlBody
         {
-            get { return Mime.HtmlBody; }
             set
             {
                 var body = new BodyBuilder { HtmlBody = value };
