@@ -94,10 +94,12 @@ namespace NorreRen
 
         /// <summary>
         /// Each folder of the store becomes a ticked row of the folder grid, showing the tree path
-        /// that ReadFolderStructure builds for it.
+        /// that ReadFolderStructure builds for it. The path is kept with '\' as its separator,
+        /// which the export routines look for to name each store's output folder.
         /// </summary>
         private void AddStoreFile(string fileName)
         {
+            fileName = fileName.Replace('/', '\\');
             PersonalStorage storage = PersonalStorage.FromFile(fileName);
             srcMboxFiles.Add(fileName);
             AddFolderRows(storage.RootFolder, fileName);

@@ -33,6 +33,9 @@ namespace NorreRen.Tests
             {
                 Call(form, "AddStoreFile", first);
                 Call(form, "AddStoreFile", second);
+                // Kept with '\\' separators, as the export routines read them.
+                first = first.Replace('/', '\\');
+                second = second.Replace('/', '\\');
                 string root = first + "\\Invalid Folder[0]";
                 var expected = new List<string> { root, root + "\\Inbox[3]", root + "\\Inbox[3]\\Projects[1]", root + "\\Sent Items[1]",
                     root + "\\Deleted Items[2]", root + "\\Calendar[1]", root + "\\Bulk[30]",
@@ -56,7 +59,7 @@ namespace NorreRen.Tests
                 foreach (int row in new[] { 1, 3, 3, 5 })
                     Call(form, "DataGridCellClicked", null, new DataGridViewCellEventArgs(0, row));
                 Assert.False((bool)Get<DataGridView>(form, "folderGrid").Rows[1].Cells[0].Value);
-                string output = Path.Combine(Export(form, 2, 2, store), "Invalid Folder");
+                string output = Path.Combine(Export(form, 2, 2), "Invalid Folder");
                 Assert.Empty(Directory.GetFiles(Path.Combine(output, "Inbox")));
                 Assert.Equal(new[] { "Project alpha.eml" }, Directory.GetFiles(Path.Combine(output, "Inbox", "Projects")).Select(Path.GetFileName));
                 Assert.Single(Directory.GetFiles(Path.Combine(output, "Sent Items")));
@@ -72,7 +75,7 @@ namespace NorreRen.Tests
             {
                 string store = Sample();
                 Call(form, "AddStoreFile", store);
-                string output = Export(form, 2, 2, store);
+                string output = Export(form, 2, 2);
                 Assert.Equal(25, Directory.GetFiles(Path.Combine(output, "Invalid Folder", "Bulk")).Length);
             }
         }
@@ -85,7 +88,7 @@ namespace NorreRen.Tests
                 string store = Sample();
                 Call(form, "AddStoreFile", store);
                 Set(form, "cancelRequested", true);
-                string output = Export(form, 2, 2, store);
+                string output = Export(form, 2, 2);
                 Assert.Empty(Directory.GetFiles(output, "*", SearchOption.AllDirectories));
             }
         }

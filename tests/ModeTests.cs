@@ -22,7 +22,7 @@ namespace NorreRen.Tests
             {
                 Call(form, "AddStoreFile", store);
                 Set(form, "officeWord", new SautinSoft.UseOffice());
-                string output = Path.Combine(Export(form, mode, savingType, store), "Invalid Folder");
+                string output = Path.Combine(Export(form, mode, savingType), "Invalid Folder");
                 Assert.Single(Directory.GetFiles(Path.Combine(output, "Archive")));
                 return Path.Combine(output, "Inbox");
             }

@@ -19,9 +19,10 @@ namespace NorreRen.Tests
             Set(form, "currentStorage", PersonalStorage.Create(path, FileFormatVersion.Unicode));
         }
 
-        /// <summary>Copies one source into the output store as MboxInfoCSV's loop does.</summary>
-        private static void Copy(frmMainControl form, string source)
+        /// <summary>Copies one added store into the output store as MboxInfoCSV's loop does.</summary>
+        private static void Copy(frmMainControl form, int index)
         {
+            string source = Get<List<string>>(form, "srcMboxFiles")[index];
             Set(form, "sourcePstPath", source);
             FolderInfo top = Get<PersonalStorage>(form, "currentStorage").RootFolder.AddSubFolder(Path.GetFileNameWithoutExtension(source.Replace('\\', '/')));
             Set(form, "outputFolder", top);
@@ -53,8 +54,8 @@ namespace NorreRen.Tests
                 Call(form, "AddStoreFile", second);
                 Call(form, "DataGridCellClicked", null, new DataGridViewCellEventArgs(0, 3));
                 Begin(form, output);
-                Copy(form, first);
-                Copy(form, second);
+                Copy(form, 0);
+                Copy(form, 1);
             }
             PersonalStorage merged = PersonalStorage.FromFile(output);
             Assert.Equal(new[] { "\\first 0 ", "\\first\\Invalid Folder 0 ", "\\first\\Invalid Folder\\Inbox 3 ", "\\first\\Invalid Folder\\Inbox\\Projects 1 ",
@@ -72,8 +73,6 @@ namespace NorreRen.Tests
             string first = Write("first.csv", new[] { "Inbox", "", Message("One", "One") });
             string second = Write("second.csv", new[] { "Inbox", "", Message("Two", "Two") }, new[] { "Inbox", "", Message("Three", "Three") },
                 new[] { "Notes", "", Message("Four", "Four") });
-            // The path as Windows gives it, so that CheckPstSize names the next file's top folder.
-            second = Path.GetDirectoryName(second) + "\\second.csv";
             string folder = NewFolder();
             string output = Path.Combine(folder, "out.csv");
             using (var form = new frmMainControl())
@@ -83,11 +82,11 @@ namespace NorreRen.Tests
                 Get<CheckBox>(form, "enableDetailCheckBox").Checked = true;
                 Get<ComboBox>(form, "detailComboBox").SelectedIndex = sizeIndex;
                 Begin(form, output);
-                Copy(form, first);
+                Copy(form, 0);
                 const long grown = 2L * 1024 * 1024 * 1024 + 1;
                 using (var file = new FileStream(output, FileMode.Open))
                     file.SetLength(grown);
-                Copy(form, second);
+                Copy(form, 1);
                 string tail;
                 using (var file = new FileStream(output, FileMode.Open))
                 {

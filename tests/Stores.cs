@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -79,12 +80,13 @@ namespace NorreRen.Tests
             return typeof(frmMainControl).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, arguments);
         }
 
-        /// <summary>Picks the mode in modeComboBox and exports the store as that mode's routine
-        /// does; answers the output folder.</summary>
-        internal static string Export(frmMainControl form, int mode, int savingType, string store)
+        /// <summary>Picks the mode in modeComboBox and exports the added store as that mode's
+        /// routine does; answers the output folder.</summary>
+        internal static string Export(frmMainControl form, int mode, int savingType)
         {
             Get<ComboBox>(form, "modeComboBox").SelectedIndex = mode;
             string output = NewFolder();
+            string store = Get<List<string>>(form, "srcMboxFiles").Single();
             PersonalStorage storage = PersonalStorage.FromFile(store);
             form.ReadFolderStructure(savingType, storage.RootFolder, storage, null, output, store, "");
             return output;
