@@ -1,6 +1,7 @@
 // Stand-in for the mail library's message, save options, MAPI message, mbox writer and mail
 // printer (Aspose.Email, paid and not to be had here). Called members only: the message is MIME,
-// handed on to MimeKit; .msg is written with MsgKit and read with MsgReader.
+// handed on to MimeKit; .msg is written with MsgKit and read with MsgReader; MHTML is a page
+// (RFC 2557) of the HTML body and the parts it names by Content-Id.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,6 +32,9 @@ namespace Aspose.Email
 
         /// <summary>The charset name that the HTML written from this message declares.</summary>
         public string BodyEncoding => "utf-8";
+
+        /// <summary>The HTML body, or the text body escaped in a pre block where there is none.</summary>
+        internal string Html => Mime.HtmlBody ?? "<pre>" + WebUtility.HtmlEncode(Mime.TextBody) + "</pre>";
 
         /// <summary>Setting it replaces the body with this HTML, the attachments kept.</summary>
         public string HtmlBody
@@ -95,9 +99,8 @@ namespace Aspose.Email
         }
 
         public static readonly SaveOptions DefaultEml = new SaveOptions((message, path) => message.Mime.WriteTo(path));
-        public static readonly SaveOptions DefaultMhtml = DefaultEml;
-        public static readonly SaveOptions DefaultHtml = new SaveOptions((message, path) =>
-            File.WriteAllText(path, message.Mime.HtmlBody ?? "<pre>" + WebUtility.HtmlEncode(message.Mime.TextBody) + "</pre>"));
+        public static readonly SaveOptions DefaultMhtml = new SaveOptions(WriteMhtml);
+        public static readonly SaveOptions DefaultHtml = new SaveOptions((message, path) => File.WriteAllText(path, message.Html));
         public static readonly SaveOptions DefaultMsgUnicode = new SaveOptions((message, path) =>
         {
             using (var eml = new MemoryStream())
@@ -108,6 +111,17 @@ namespace Aspose.Email
                 MsgKit.Converter.ConvertEmlToMsg(eml, msg);
             }
         });
+
+        /// <summary>Writes the message's Subject and Date over a multipart/related body: the HTML as
+        /// its root, then the parts that carry a Content-Id, attachments left out.</summary>
+        private static void WriteMhtml(MailMessage message, string path)
+        {
+            var page = new MultipartRelated { Root = new TextPart("html") { Text = message.Html, ContentTransferEncoding = ContentEncoding.QuotedPrintable } };
+            foreach (MimeEntity part in message.Mime.BodyParts.Where(part => part.ContentId != null && !part.IsAttachment
+                && !(part is TextPart text && (text.IsHtml || text.IsPlain))))
+                page.Add(part);
+            new MimeMessage { Subject = message.Subject, Date = message.Mime.Date, Body = page }.WriteTo(path);
+        }
     }
 }
 
@@ -205,10 +219,10 @@ namespace Aspose.Email.Printing
     {
         public MessageFormattingFlags FormattingFlags { get; set; }
 
-        /// <summary>Writes the message, its HTML body as it stands, as MHTML.</summary>
+        /// <summary>Writes the message, its HTML body as it stands, as an MHTML page.</summary>
         public void Print(MailMessage message, string path, PrintFormat format)
         {
-            message.Mime.WriteTo(path);
+            SaveOptions.DefaultMhtml.Write(message, path);
         }
     }
 }

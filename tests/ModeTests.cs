@@ -33,6 +33,16 @@ namespace NorreRen.Tests
             return Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(name => name).ToArray();
         }
 
+        /// <summary>Asserts that the file is an MHTML page of one HTML part, no attachment, and
+        /// answers its HTML.</summary>
+        private static string Page(string path)
+        {
+            var page = Assert.IsType<MultipartRelated>(MimeMessage.Load(path).Body);
+            var root = Assert.IsType<TextPart>(Assert.Single(page));
+            Assert.True(root.IsHtml);
+            return root.Text;
+        }
+
         [Fact]
         public void Mode1WritesMsgThatMsgReaderOpens()
         {
@@ -92,6 +102,8 @@ namespace NorreRen.Tests
             string inbox = Run(7, 3);
             Assert.Equal(new[] { "Plain note.mhtml", "Plain note_3.mhtml", "Report_ Q1.mhtml" }, Names(inbox));
             Assert.Equal("Report: Q1", MimeMessage.Load(Path.Combine(inbox, "Report_ Q1.mhtml")).Subject);
+            Assert.Contains("See the <b>report</b>", Page(Path.Combine(inbox, "Report_ Q1.mhtml")));
+            Assert.Contains("<pre>Just text.", Page(Path.Combine(inbox, "Plain note.mhtml")));
         }
 
         [Fact]
@@ -99,7 +111,7 @@ namespace NorreRen.Tests
         {
             string inbox = Run(8, 6);
             Assert.Equal(new[] { "Plain note.mht", "Plain note_3.mht", "Report_ Q1.mht" }, Names(inbox));
-            string html = MimeMessage.Load(Path.Combine(inbox, "Report_ Q1.mht")).HtmlBody;
+            string html = Page(Path.Combine(inbox, "Report_ Q1.mht"));
             Assert.Contains("<B>Subject:</B>&nbsp;Report: Q1", html);
             Assert.Contains("See the <b>report</b>", html);
         }
