@@ -117,8 +117,7 @@ namespace Aspose.Email
         private static void WriteMhtml(MailMessage message, string path)
         {
             var page = new MultipartRelated { Root = new TextPart("html") { Text = message.Html, ContentTransferEncoding = ContentEncoding.QuotedPrintable } };
-            foreach (MimeEntity part in message.Mime.BodyParts.Where(part => part.ContentId != null && !part.IsAttachment
-                && !(part is TextPart text && (text.IsHtml || text.IsPlain))))
+            foreach (MimeEntity part in message.Mime.BodyParts.Where(part => part.ContentId != null && !part.IsAttachment))
                 page.Add(part);
             new MimeMessage { Subject = message.Subject, Date = message.Mime.Date, Body = page }.WriteTo(path);
         }
