@@ -36,12 +36,15 @@ namespace Aspose.Email
         /// <summary>The HTML body, or the text body escaped in a pre block where there is none.</summary>
         internal string Html => Mime.HtmlBody ?? "<pre>" + WebUtility.HtmlEncode(Mime.TextBody) + "</pre>";
 
-        /// <summary>Setting it replaces the body with this HTML, the attachments kept.</summary>
+        /// <summary>Setting it replaces the body with this HTML, the attachments kept, and the
+        /// non-attachment parts that carry a Content-Id kept as its linked resources.</summary>
         public string HtmlBody
         {
             set
             {
                 var body = new BodyBuilder { HtmlBody = value };
+                foreach (MimeEntity linked in Mime.BodyParts.Where(part => part.ContentId != null && !part.IsAttachment).ToList())
+                    body.LinkedResources.Add(linked);
                 foreach (MimeEntity attachment in Mime.Attachments.ToList())
                     body.Attachments.Add(attachment);
                 Mime.Body = body.ToMessageBody();

@@ -14,7 +14,7 @@ namespace NorreRen.Tests
         private static string Run(int mode, int savingType)
         {
             string store = Write("modes.csv",
-                new[] { "Inbox", "", Message("Report: Q1", "See the report.", "<p>See the <b>report</b>.</p>", "carol@example.com", "report.txt") },
+                new[] { "Inbox", "", Message("Report: Q1", "See the report.", "<p>See the <b>report</b>. <img src=\"cid:logo@x\"></p>", "carol@example.com", "report.txt") },
                 new[] { "Inbox", "", Message("Plain note", "Just text.\nFrom here on, plain.") },
                 new[] { "Inbox", "", Message("Plain note", "Same subject.") },
                 new[] { "Archive", "", Message("Old one", "Archived") });
@@ -33,13 +33,14 @@ namespace NorreRen.Tests
             return Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(name => name).ToArray();
         }
 
-        /// <summary>Asserts that the file is an MHTML page of one HTML part, no attachment, and
-        /// answers its HTML.</summary>
-        private static string Page(string path)
+        /// <summary>Asserts that the file is an MHTML page of an HTML root and then these linked
+        /// parts ("type Content-Id"), no attachment, and answers its HTML.</summary>
+        private static string Page(string path, params string[] linked)
         {
             var page = Assert.IsType<MultipartRelated>(MimeMessage.Load(path).Body);
-            var root = Assert.IsType<TextPart>(Assert.Single(page));
+            var root = Assert.IsType<TextPart>(page[0]);
             Assert.True(root.IsHtml);
+            Assert.Equal(linked, page.Skip(1).Select(part => part.ContentType.MimeType + " " + part.ContentId));
             return root.Text;
         }
 
@@ -53,7 +54,7 @@ namespace NorreRen.Tests
                 Assert.Equal("Report: Q1", msg.Subject);
                 Assert.Equal("alice@example.com", msg.Sender.Email);
                 Assert.Equal(new[] { "To bob@example.com", "Cc carol@example.com" }, msg.Recipients.Select(r => r.Type + " " + r.Email));
-                Assert.Equal("report.txt", msg.Attachments.OfType<MsgReader.Outlook.Storage.Attachment>().Single().FileName);
+                Assert.Equal(new[] { "logo.png", "report.txt" }, msg.Attachments.OfType<MsgReader.Outlook.Storage.Attachment>().Select(a => a.FileName));
             }
         }
 
@@ -70,7 +71,7 @@ namespace NorreRen.Tests
             Assert.Equal(new[] { "Plain note.pdf", "Plain note_3.pdf", "Report_ Q1.pdf" }, Names(inbox));
             var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(inbox, "Report_ Q1.pdf"));
             var names = reader.Catalog.GetAsDict(iTextSharp.text.pdf.PdfName.Names).GetAsDict(iTextSharp.text.pdf.PdfName.Embeddedfiles);
-            Assert.EndsWith("report.txt", names.GetAsArray(iTextSharp.text.pdf.PdfName.Names)[0].ToString());
+            Assert.EndsWith("report.txt", names.GetAsArray(iTextSharp.text.pdf.PdfName.Names)[2].ToString());
         }
 
         [Fact]
@@ -90,7 +91,7 @@ namespace NorreRen.Tests
             Assert.Equal(new[] { "Plain note.html", "Plain note_3.html", "Report_ Q1.html" }, Names(inbox));
             string html = File.ReadAllText(Path.Combine(inbox, "Report_ Q1.html"));
             string[] parts = { "<B>Sent:</B>", "<B>From:</B>&nbsp;\"Alice Sender\"", "<B>To:</B>&nbsp;\"Bob Receiver\"", "<B>CC:</B>",
-                "<B>Subject:</B>&nbsp;Report: Q1", "<B>Attachments:</B>&nbsp;report.txt", "See the <b>report</b>" };
+                "<B>Subject:</B>&nbsp;Report: Q1", "<B>Attachments:</B>&nbsp;logo.png\r\nreport.txt", "See the <b>report</b>" };
             int[] at = parts.Select(part => html.IndexOf(part)).ToArray();
             Assert.True(at[0] >= 0 && at.Zip(at.Skip(1), (before, after) => before < after).All(inOrder => inOrder), html);
             Assert.Contains("Just text.", File.ReadAllText(Path.Combine(inbox, "Plain note.html")));
@@ -102,7 +103,7 @@ namespace NorreRen.Tests
             string inbox = Run(7, 3);
             Assert.Equal(new[] { "Plain note.mhtml", "Plain note_3.mhtml", "Report_ Q1.mhtml" }, Names(inbox));
             Assert.Equal("Report: Q1", MimeMessage.Load(Path.Combine(inbox, "Report_ Q1.mhtml")).Subject);
-            Assert.Contains("See the <b>report</b>", Page(Path.Combine(inbox, "Report_ Q1.mhtml")));
+            Assert.Contains("See the <b>report</b>", Page(Path.Combine(inbox, "Report_ Q1.mhtml"), "image/png logo@x"));
             Assert.Contains("<pre>Just text.", Page(Path.Combine(inbox, "Plain note.mhtml")));
         }
 
@@ -111,7 +112,7 @@ namespace NorreRen.Tests
         {
             string inbox = Run(8, 6);
             Assert.Equal(new[] { "Plain note.mht", "Plain note_3.mht", "Report_ Q1.mht" }, Names(inbox));
-            string html = Page(Path.Combine(inbox, "Report_ Q1.mht"));
+            string html = Page(Path.Combine(inbox, "Report_ Q1.mht"), "image/png logo@x");
             Assert.Contains("<B>Subject:</B>&nbsp;Report: Q1", html);
             Assert.Contains("See the <b>report</b>", html);
         }

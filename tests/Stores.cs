@@ -32,6 +32,8 @@ namespace NorreRen.Tests
             message.Subject = subject;
             message.Date = new DateTimeOffset(2024, 3, 1, 10, 0, 0, TimeSpan.Zero);
             var body = new BodyBuilder { TextBody = text, HtmlBody = html };
+            if (html != null && html.Contains("cid:logo@x"))
+                body.LinkedResources.Add("logo.png", new byte[] { 137, 80, 78, 71 }, ContentType.Parse("image/png")).ContentId = "logo@x";
             if (attachment != null)
                 body.Attachments.Add(attachment, Encoding.UTF8.GetBytes("attached " + attachment));
             message.Body = body.ToMessageBody();
