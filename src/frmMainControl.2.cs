@@ -18,9 +18,9 @@ namespace NorreRen
     {
         public void ReadFolderStructure(int iSavingType, FolderInfo folderInfo, PersonalStorage pst, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder)
         {
+            MboxrdStorageWriter objWriter = null;
             try
             {
-                MboxrdStorageWriter objWriter = null;
                 string strFolderName = folderInfo.DisplayName;
                 if (strFolderName.Length == 0) strFolderName = "Invalid Folder";
                 if (strCurrentFolder.Length > 0) strCurrentFolder += '\\';
@@ -100,6 +100,7 @@ namespace NorreRen
                             }
                             catch
                             {
+                                throw;
                             }
                         }
                         else if (folderInfo.ContainerClass.IndexOf("IPF.Appointment", 0) == 0)
@@ -326,7 +327,7 @@ namespace NorreRen
                                                 String strBodyEncoding = String.Empty;
                                                 try
                                                 {
-                                                    strBodyEncoding = EmlmsgMail.BodyEncoding.ToString();
+                                                    strBodyEncoding = Encoding.UTF8.WebName;
                                                 }
                                                 catch
                                                 {
@@ -472,7 +473,7 @@ namespace NorreRen
                                             String myMhtFile = String.Empty;
                                             try
                                             {
-                                                strBodyEncoding = msgMail1.BodyEncoding.ToString();
+                                                strBodyEncoding = Encoding.UTF8.WebName;
                                             }
                                             catch
                                             {
@@ -568,7 +569,7 @@ namespace NorreRen
                                                 strMHTFile = folderPath + "\\" + k2.ToString() + ".pdf";
                                             String strPDFFile = strMHTFile;
                                             if (msg.Attachments.Count > 0)
-                                                strPDFFile = folderPath + "\\" + "*temp_innerpdf.pdf";
+                                                strPDFFile = folderPath + "\\" + "temp_innerpdf.pdf";
                                             var converter = new NReco.PdfGenerator.HtmlToPdfConverter();
                                             try
                                             {
@@ -582,8 +583,8 @@ namespace NorreRen
                                             {
                                                 string strHtmlPath = Path.GetTempPath();
                                                 string strPdfCreatePath = Path.GetTempPath();
-                                                strPdfCreatePath = strPdfCreatePath + "*temp_innerpdf.pdf";
-                                                strHtmlPath = strHtmlPath + "*temp_innerpdf.html";
+                                                strPdfCreatePath = strPdfCreatePath + "temp_innerpdf.pdf";
+                                                strHtmlPath = strHtmlPath + "temp_innerpdf.html";
                                                 if (System.IO.File.Exists(str) == true)
                                                     System.IO.File.Copy(str, strHtmlPath, true);
                                                 converter.GeneratePdfFromFile(strHtmlPath, null, strPdfCreatePath);
@@ -593,7 +594,7 @@ namespace NorreRen
                                                 System.IO.File.Delete(strPdfCreatePath);
                                             }
 
-                                            String strPdfInOleFile = folderPath + "\\" + "*temp_pdfInOLe.pdf";
+                                            String strPdfInOleFile = folderPath + "\\" + "temp_pdfInOLe.pdf";
 
                                             String strOleObjectsPath = folderPath;
                                             iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(strPDFFile);
@@ -631,6 +632,7 @@ namespace NorreRen
 
                                             }
                                             stamper.Close();
+                                            reader.Close();
 
                                             if (System.IO.File.Exists(strPdfInOleFile) == true)
                                                 if (msg.Attachments.Count > 0)
@@ -1180,7 +1182,7 @@ namespace NorreRen
                         parentFolderName = String.Empty;
                         foreach (FolderInfo folderInfo1 in folderInfo.GetSubFolders())
                         {
-                            FolderInfo folderInfo2 = folderInfo.GetSubFolder(folderInfo1.DisplayName);
+                            FolderInfo folderInfo2 = folderInfo1;
                             ReadFolderStructure(iSavingType, folderInfo2, pst, folderInfo_Write, folderPath, strTreePath, strCurrentFolder);
                         }
                     }
@@ -1188,7 +1190,7 @@ namespace NorreRen
                     {
                         foreach (FolderInfo folderInfo1 in folderInfo.GetSubFolders())
                         {
-                            FolderInfo folderInfo2 = folderInfo.GetSubFolder(folderInfo1.DisplayName);
+                            FolderInfo folderInfo2 = folderInfo1;
                             ReadFolderStructure(iSavingType, folderInfo2, pst, folderInfo_Write, folderPath, strTreePath, strCurrentFolder);
                         }
                     }
@@ -1196,7 +1198,11 @@ namespace NorreRen
 
             }
             catch
-            { }
+            {
+                if (objWriter != null)
+                    objWriter.Dispose();
+                throw;
+            }
         }
     } //end of class frmMainControl
 } // end of namspace

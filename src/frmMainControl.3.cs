@@ -38,9 +38,8 @@ namespace NorreRen
                     Directory.CreateDirectory(newPath);
                     // Each store is opened and disposed within a single pass, so only one source
                     // file is open at a time.
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(2, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(2, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     ++index;
                 }
                 string str;
@@ -77,8 +76,9 @@ namespace NorreRen
             catch (Exception ex)
             {
                 // An exception from any file ends the whole export: the remaining files, the
-                // summary and the folder launch are skipped, and only the exception message is
-                // shown.
+                // summary and the folder launch are skipped, the window is put back, and only the
+                // exception message is shown.
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -109,10 +109,11 @@ namespace NorreRen
                     if (this.cancelRequested)
                         break;
                     this.sourcePstPath = this.srcMboxFiles[index];
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.sourcePstPath);
-                    this.outputFolder = this.currentStorage.RootFolder.AddSubFolder(Path.GetFileNameWithoutExtension(this.sourcePstPath.Replace('\\', '/')));
-                    ReadFolderStructure(0, fromFile.RootFolder, fromFile, this.outputFolder, "", this.sourcePstPath, "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.sourcePstPath))
+                    {
+                        this.outputFolder = this.currentStorage.RootFolder.AddSubFolder(Path.GetFileNameWithoutExtension(this.sourcePstPath.Replace('\\', '/')));
+                        ReadFolderStructure(0, fromFile.RootFolder, fromFile, this.outputFolder, "", this.sourcePstPath, "");
+                    }
                     ++index;
                 }
                 this.currentStorage.Dispose();
@@ -141,6 +142,9 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                if (this.currentStorage != null)
+                    this.currentStorage.Dispose();
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -164,9 +168,8 @@ namespace NorreRen
                         fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                     string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                     Directory.CreateDirectory(newPath);
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(1, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(1, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     ++index;
                 }
                 string str;
@@ -195,6 +198,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -218,9 +222,8 @@ namespace NorreRen
                         fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                     string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                     Directory.CreateDirectory(newPath);
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(5, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(5, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     ++index;
                 }
                 string str;
@@ -252,6 +255,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -275,9 +279,8 @@ namespace NorreRen
                         fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                     string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                     Directory.CreateDirectory(newPath);
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(6, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(6, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     ++index;
                 }
                 string str;
@@ -309,6 +312,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -357,9 +361,8 @@ namespace NorreRen
                         fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                     string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                     Directory.CreateDirectory(newPath);
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(7, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(7, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     ++index;
                 }
                 // Reached whether the loop ran to the end or broke on cancel. Errors while closing
@@ -397,6 +400,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -441,9 +445,8 @@ namespace NorreRen
                             fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                         string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                         Directory.CreateDirectory(newPath);
-                        PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                        ReadFolderStructure(8, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                        fromFile.Dispose();
+                        using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                            ReadFolderStructure(8, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                         ++index;
                     }
                     else
@@ -482,6 +485,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -505,9 +509,8 @@ namespace NorreRen
                         fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                     string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                     Directory.CreateDirectory(newPath);
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(4, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(4, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     ++index;
                 }
                 string str1;
@@ -536,6 +539,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -561,9 +565,8 @@ namespace NorreRen
                         fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                     string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                     Directory.CreateDirectory(newPath);
-                    PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                    ReadFolderStructure(9, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                    fromFile.Dispose();
+                    using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                        ReadFolderStructure(9, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                     // Archiving errors for one file are swallowed here. The loop moves on to the
                     // next file, and that file's converted folder stays in place.
                     try
@@ -627,6 +630,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
@@ -651,9 +655,8 @@ namespace NorreRen
                             fileNameWithoutExt = this.srcMboxFiles[index].ToString().Substring(startIndex1 + 1);
                         string newPath = this.outputPathBox.Text + StringTable.ResourceStrings.ReadString(762) + fileNameWithoutExt;
                         Directory.CreateDirectory(newPath);
-                        PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString());
-                        ReadFolderStructure(3, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
-                        fromFile.Dispose();
+                        using (PersonalStorage fromFile = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(this.srcMboxFiles[index].ToString()))
+                            ReadFolderStructure(3, fromFile.RootFolder, fromFile, null, newPath, this.srcMboxFiles[index].ToString(), "");
                         ++index;
                     }
                     else
@@ -685,6 +688,7 @@ namespace NorreRen
             }
             catch (Exception ex)
             {
+                this.RestoreControls();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }

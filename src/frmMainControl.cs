@@ -164,6 +164,7 @@ namespace NorreRen
 					}
 					catch
 					{
+						throw;
 					}
 					try
 					{
@@ -220,11 +221,15 @@ namespace NorreRen
 					}
 					catch
 					{
+						throw;
 					}
 				}
 			}
 			catch
 			{
+				// Once the split has begun the full storage is disposed, so a failure is passed on.
+				if (this.sizeLimitReached)
+					throw;
 			}
 		}
 	}

@@ -30,9 +30,6 @@ namespace Aspose.Email
         public InternetAddressList Bcc => Mime.Bcc;
         public string Subject => Mime.Subject;
 
-        /// <summary>The charset name that the HTML written from this message declares.</summary>
-        public string BodyEncoding => "utf-8";
-
         /// <summary>The HTML body, or the text body escaped in a pre block where there is none.</summary>
         internal string Html => Mime.HtmlBody ?? "<pre>" + WebUtility.HtmlEncode(Mime.TextBody) + "</pre>";
 

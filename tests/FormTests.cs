@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
 using Xunit;
 using static NorreRen.Tests.Stores;
 
@@ -65,6 +66,22 @@ namespace NorreRen.Tests
                 Assert.Single(Directory.GetFiles(Path.Combine(output, "Sent Items")));
                 Assert.False(Directory.Exists(Path.Combine(output, "Calendar")));
                 Assert.Empty(Directory.GetFiles(Path.Combine(output, "Deleted Items")));
+            }
+        }
+
+        [Fact]
+        public void AFolderThatCannotBeMadeFailsTheExport()
+        {
+            using (var form = new frmMainControl())
+            {
+                string store = Sample();
+                Call(form, "AddStoreFile", store);
+                store = Get<List<string>>(form, "srcMboxFiles").Single();
+                string output = NewFolder();
+                Directory.CreateDirectory(Path.Combine(output, "Invalid Folder"));
+                File.WriteAllText(Path.Combine(output, "Invalid Folder", "Inbox"), "a file where the folder goes");
+                PersonalStorage storage = PersonalStorage.FromFile(store);
+                Assert.Throws<IOException>(() => form.ReadFolderStructure(2, storage.RootFolder, storage, null, output, store, ""));
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -100,6 +101,25 @@ namespace NorreRen.Tests
             if (splits)
                 Assert.Equal(new[] { "\\second 0 ", "\\second\\Invalid Folder 0 ", "\\second\\Invalid Folder\\Inbox 2 ", "\\second\\Invalid Folder\\Notes 1 " },
                     Tree(PersonalStorage.FromFile(Path.Combine(folder, "out1")).RootFolder));
+        }
+
+        [Fact]
+        public void ANextFileThatCannotBeMadeFailsTheExport()
+        {
+            string store = Write("first.csv", new[] { "Inbox", "", Message("One", "One") });
+            string folder = NewFolder();
+            string output = Path.Combine(folder, "out.csv");
+            Directory.CreateDirectory(Path.Combine(folder, "out1"));
+            using (var form = new frmMainControl())
+            {
+                Call(form, "AddStoreFile", store);
+                Get<CheckBox>(form, "enableDetailCheckBox").Checked = true;
+                Begin(form, output);
+                using (var file = new FileStream(output, FileMode.Open))
+                    file.SetLength(2L * 1024 * 1024 * 1024 + 1);
+                Assert.Throws<UnauthorizedAccessException>(() => Copy(form, 0));
+            }
+            File.Delete(output);
         }
     }
 }
