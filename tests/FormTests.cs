@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Aspose.Email.Storage.Pst;
 using Xunit;
 using static NorreRen.Tests.Stores;
 
@@ -74,14 +73,11 @@ namespace NorreRen.Tests
         {
             using (var form = new frmMainControl())
             {
-                string store = Sample();
-                Call(form, "AddStoreFile", store);
-                store = Get<List<string>>(form, "srcMboxFiles").Single();
+                Call(form, "AddStoreFile", Sample());
                 string output = NewFolder();
                 Directory.CreateDirectory(Path.Combine(output, "Invalid Folder"));
                 File.WriteAllText(Path.Combine(output, "Invalid Folder", "Inbox"), "a file where the folder goes");
-                PersonalStorage storage = PersonalStorage.FromFile(store);
-                Assert.Throws<IOException>(() => form.ReadFolderStructure(2, storage.RootFolder, storage, null, output, store, ""));
+                Assert.Throws<IOException>(() => Export(form, 2, 2, output));
             }
         }
 

@@ -83,11 +83,11 @@ namespace NorreRen.Tests
         }
 
         /// <summary>Picks the mode in modeComboBox and exports the added store as that mode's
-        /// routine does; answers the output folder.</summary>
-        internal static string Export(frmMainControl form, int mode, int savingType)
+        /// routine does, into a new folder where none is given; answers the output folder.</summary>
+        internal static string Export(frmMainControl form, int mode, int savingType, string output = null)
         {
             Get<ComboBox>(form, "modeComboBox").SelectedIndex = mode;
-            string output = NewFolder();
+            output = output ?? NewFolder();
             string store = Get<List<string>>(form, "srcMboxFiles").Single();
             PersonalStorage storage = PersonalStorage.FromFile(store);
             form.ReadFolderStructure(savingType, storage.RootFolder, storage, null, output, store, "");
